@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+
+public class ProfileSampleVoice : MonoBehaviour
+{
+  public AudioClip[] voices;
+
+  public void OnClickSampleVoiceButton()
+  {
+    AudioSource component = this.GetComponent<AudioSource>();
+    int length = this.voices.Length;
+    if (length <= 0)
+      return;
+    int index = UnityEngine.Random.Range(0, length);
+    component.clip = this.voices[index];
+    component.Play();
+  }
+}

@@ -1,0 +1,22 @@
+using System.Collections;
+using UnityEngine;
+
+public class SceneProfile : MonoBehaviour
+{
+  public void Exit()
+  {
+    this.StartCoroutine(this.LoadScene("SceneOption"));
+  }
+
+  private IEnumerator LoadScene(string scene)
+  {
+    NowLoadingSimple.Show();
+    AsyncOperation state = Application.LoadLevelAsync(scene);
+    state.allowSceneActivation = false;
+    while ((double) state.progress < 0.899999976158142)
+      yield return (object) new WaitForSeconds(0.1f);
+    yield return (object) new WaitForSeconds(0.5f);
+    state.allowSceneActivation = true;
+    yield return (object) state;
+  }
+}

@@ -1,0 +1,50 @@
+/*
+ * World-map scene controller: one button jumps straight to the debug room scene. The back button
+ * returns to the title through a loading overlay, held scene activation and a two-second delay.
+ */
+using UnityEngine;
+using System.Collections;
+
+public class SceneWorld : MonoBehaviour
+{
+	// === Methods ===
+
+	void Start ()
+	{
+	}
+
+
+	void Update ()
+	{
+	}
+
+
+	public void OnClickKohaneRoom ()
+	{
+		Application.LoadLevel ("SceneDebugRoom");
+	}
+
+
+	public void OnClickBackButton ()
+	{
+		base.StartCoroutine (this.LoadSceneTitle());
+	}
+
+
+	private IEnumerator LoadSceneTitle ()
+	{
+		NowLoadingSimple.Show ();
+		AsyncOperation state = Application.LoadLevelAsync ("SceneTitle");
+		state.allowSceneActivation = false;
+		while ( state.progress < 0.9f) {
+			yield return null;
+		}
+		
+		yield return new WaitForSeconds ( 2f );
+		state.allowSceneActivation = true;
+
+		NowLoadingSimple.Hide ();
+		
+		yield return state;
+	}
+}

@@ -207,9 +207,10 @@ namespace UnityEngine
 
 	public sealed class WWW
 	{
-		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-
-		/// <summary>Fetches at once, so the download is done when the script first yields on it.</summary>
+		/// <summary>
+		/// Fetches at once, so the download is done when the script first yields on it; each
+		/// request takes the proxy in force (http_proxy, or HttpClient.DefaultProxy) when it is made.
+		/// </summary>
 		public WWW(string url)
 		{
 			try
@@ -220,6 +221,7 @@ namespace UnityEngine
 				}
 				else
 				{
+					using (var client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) })
 					using (HttpResponseMessage response = client.Send(new HttpRequestMessage(HttpMethod.Get, url)))
 					{
 						if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;

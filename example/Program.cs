@@ -44,14 +44,18 @@ public static class Program
 				if (target == null) Engine.Print("log no active object " + words[1]);
 				else target.SendMessage(words[2], words.Length > 3 ? Argument(words[3]) : null);
 				break;
+			// Each pointer event takes a frame, so a touch and the drag after it are seen apart.
 			case "touch":
 				Input.Press(Number(words[1]), Number(words[2]));
+				Engine.Step();
 				break;
 			case "move":
 				Input.MoveTo(Number(words[1]), Number(words[2]));
+				Engine.Step();
 				break;
 			case "release":
 				Input.Release();
+				Engine.Step();
 				break;
 			case "key":
 			case "keyup":

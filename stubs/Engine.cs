@@ -314,7 +314,18 @@ namespace UnityStub
 					: value;
 			}
 			try { return m.Invoke(target, args); }
-			catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+			catch (TargetInvocationException e)
+			{
+				LogException(e.InnerException);
+				return null;
+			}
+		}
+
+		/// <summary>As in Unity, a script's exception is logged and the frame goes on.</summary>
+		static void LogException(Exception e)
+		{
+			var frame = new System.Diagnostics.StackTrace(e, false).GetFrames().FirstOrDefault();
+			Debug.LogError(e.GetType().Name + ": " + e.Message + (frame == null ? "" : " at " + frame.GetMethod().DeclaringType + "." + frame.GetMethod().Name));
 		}
 
 		// === Coroutines ===
@@ -344,7 +355,14 @@ namespace UnityStub
 
 		static void Advance(Coroutine co)
 		{
-			if (!co.routine.MoveNext())
+			bool more;
+			try { more = co.routine.MoveNext(); }
+			catch (Exception e)
+			{
+				LogException(e);
+				more = false;
+			}
+			if (!more)
 			{
 				co.done = true;
 				coroutines.Remove(co);

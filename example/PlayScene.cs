@@ -209,8 +209,10 @@ public static partial class Scenes
 		GameObject goal = Panel<PanelGoal>("PanelGoal");
 		goal.tag = "Goal";
 		var goalCollider = goal.GetComponent<BoxCollider>();
-		goalCollider.size = new Vector3(2f, 2f, 2f);
-		goalCollider.center = new Vector3(0f, 1f, 0f);
+		// Up to 1.6, just above the height the girl floats at after reaching the goal, so that she
+		// lands on it there and gets out of it when she hops.
+		goalCollider.size = new Vector3(2f, 2.6f, 2f);
+		goalCollider.center = new Vector3(0f, 0.3f, 0f);
 		GameObject area = Make.Node("GoalArea", goal.transform, false);
 		area.tag = "Finish";
 		var areaCollider = area.Add<BoxCollider>();

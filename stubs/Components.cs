@@ -136,10 +136,29 @@ namespace UnityEngine
 		public float mass = 1f;
 		public Vector3 velocity;
 		public bool useGravity = true;
-		public RigidbodyConstraints constraints;
+		RigidbodyConstraints frozen;
 		bool detect = true;
 		Vector3 force, impulse;
 		internal HashSet<BoxCollider> touching = new HashSet<BoxCollider>();
+
+		/// <summary>Freezing a position axis stops the body's motion along it at once.</summary>
+		public RigidbodyConstraints constraints
+		{
+			get { return frozen; }
+			set
+			{
+				frozen = value;
+				velocity = Freeze(velocity);
+			}
+		}
+
+		Vector3 Freeze(Vector3 v)
+		{
+			if ((frozen & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
+			if ((frozen & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
+			if ((frozen & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
+			return v;
+		}
 
 		public bool detectCollisions
 		{
@@ -159,10 +178,7 @@ namespace UnityEngine
 			Vector3 v = velocity + impulse / mass + force / mass * dt;
 			if (useGravity) v += Physics.gravity * dt;
 			force = impulse = Vector3.zero;
-			if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
-			if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
-			if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
-			velocity = v;
+			velocity = v = Freeze(v);
 			transform.position += v * dt;
 		}
 	}

@@ -45,7 +45,12 @@ public class SaveManager
 
 	public static KohaneModelSwitcher.Costume loadCurrentCostume()
 	{
-		return KohaneModelSwitcher.Costume.Bouken;
+		KohaneModelSwitcher.Costume costume = KohaneModelSwitcher.Costume.Bouken;
+		if (PlayerPrefs.HasKey(SAVE_KEY_CURRENT_COSTUME))
+		{
+			costume = (KohaneModelSwitcher.Costume)PlayerPrefs.GetInt(SAVE_KEY_CURRENT_COSTUME);
+		}
+		return costume;
 	}
 
 	public static void saveCurrentCostume(KohaneModelSwitcher.Costume costume)

@@ -7,10 +7,23 @@ using System.Collections;
 
 public class SceneWorld : MonoBehaviour
 {
+	// Parameters.
+	[SerializeField] private TutorialWindow tutorialWindow;
+
+
 	// === Methods ===
 
 	void Start ()
 	{
+		base.StartCoroutine (this.OpenTutorial());
+	}
+
+
+	private IEnumerator OpenTutorial ()
+	{
+		// Waits a frame, so the window's own Start has run before it opens.
+		yield return null;
+		this.tutorialWindow.Open (true);
 	}
 
 

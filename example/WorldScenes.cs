@@ -38,7 +38,7 @@ public static partial class Scenes
 		for (int i = 0; i < 5; ++i) rankSprites[i] = RankSprite(i);
 		var thumbnails = new[] { Make.Node("Thumbnail0", dialog.transform).Image("thumbnail_none"), Make.Node("Thumbnail1", dialog.transform).Image("thumbnail_none") };
 
-		GameObject provision = Make.Node("StageSelectDialogRankProvision").At(0f, 2000f);
+		GameObject provision = Make.Node("StageSelectDialogRankProvision");
 		provision.Animator("Out", 0.5f, "OnFinishOut");
 		Make.Node("RankCloseButton", provision.transform).Add<Button>();
 		var rankProvision = provision.Add<StageSelectDialogRankProvision>().Set("baseDialogCloseButton", close);

@@ -12,8 +12,6 @@ public static partial class Scenes
 
 	static readonly string[] ranks = { "S", "A", "B", "C", "D" };
 
-	static Sprite RankSprite(int i) { return Make.Sprite("rank_" + ranks[i].ToLowerInvariant()); }
-
 	/// <summary>The world map: the scroll with its ten stage symbols, its parallax layers, the stage dialogs.</summary>
 	static void World()
 	{
@@ -34,8 +32,7 @@ public static partial class Scenes
 		dialog.Audio();
 		GameObject close = Make.Node("CloseButton", dialog.transform);
 		close.Add<Button>();
-		var rankSprites = new Sprite[5];
-		for (int i = 0; i < 5; ++i) rankSprites[i] = RankSprite(i);
+		Sprite[] rankSprites = System.Array.ConvertAll(ranks, rank => Make.Sprite("rank_" + rank.ToLowerInvariant()));
 		var thumbnails = new[] { Make.Node("Thumbnail0", dialog.transform).Image("thumbnail_none"), Make.Node("Thumbnail1", dialog.transform).Image("thumbnail_none") };
 
 		GameObject provision = Make.Node("StageSelectDialogRankProvision");
@@ -62,14 +59,8 @@ public static partial class Scenes
 			Make.Node("Button", symbol.transform).Image("stage_symbol").gameObject.Add<Button>().interactable = false;
 			Make.Node("Locker", symbol.transform).Image("stage_locker");
 			Make.Node("ClearRank", symbol.transform).Image();
-			symbol.Add<StageSymbol>()
-				.Set("stageSelectDialog", stageSelectDialog)
-				.Set("number", number)
-				.Set("rankIconS", RankSprite(0))
-				.Set("rankIconA", RankSprite(1))
-				.Set("rankIconB", RankSprite(2))
-				.Set("rankIconC", RankSprite(3))
-				.Set("rankIconD", RankSprite(4));
+			var stageSymbol = symbol.Add<StageSymbol>().Set("stageSelectDialog", stageSelectDialog).Set("number", number);
+			for (int i = 0; i < ranks.Length; ++i) stageSymbol.Set("rankIcon" + ranks[i], rankSprites[i]);
 		}
 
 		Make.Number("CoinNumber", null, 7, false).gameObject.Add<CoinNumber>();

@@ -1,5 +1,6 @@
 /*
- * World-map scene controller: one button jumps straight to the debug room scene. The back button
+ * World-map scene controller: at start it opens the tutorial window by the world-map rule, once the
+ * window's own Start has run. One button jumps straight to the debug room scene. The back button
  * returns to the title through a loading overlay, held scene activation and a two-second delay.
  */
 using UnityEngine;

@@ -61,7 +61,11 @@ public class StageSelect : MonoBehaviour
     while ((double) www.progress < 0.899999976158142)
       yield return (object) null;
     if (!string.IsNullOrEmpty(www.error))
+    {
       Debug.LogError((object) ("www.error:" + www.error));
+      NowLoadingSimple.Hide();
+      Application.LoadLevel("SceneDebugRoom");
+    }
     else
     {
       File.WriteAllBytes(Application.persistentDataPath + "/maplist.json", www.bytes);

@@ -50,15 +50,18 @@ public class DebugRoomTests : GameTest
 		Assert.Equal("dl:mapDataA", SaveManager.loadSelectedStage());
 		Assert.Equal(0, SaveManager.loadSelectedStageNumber());
 
-		Run("send StageSelect OnClickDeleteStage", "wait 0.1");
+		Run("send StageSelect OnClickStartButton", "wait 2.2", "wait 0.1");
+		Assert.Equal("scene ScenePlayingGame", Lines.FindLast(line => line.StartsWith("scene")));
+		Assert.Equal(2, Object.FindObjectOfType<StagePanelRoot>().transform.childCount);
+		Assert.NotNull(GameObject.Find("Kohane").transform.FindChild("Model/costume_shifuku"));
+
+		Run("load SceneDebugRoom", "send StageSelect OnClickDeleteStage", "wait 0.1");
 		Assert.False(Pulled("maplist.json") || Pulled("mapDataA.json") || Pulled("mapDataB.json"));
 		Assert.Equal(0, GameObject.Find("Contens").transform.childCount);
 
 		Run("send StageSelect OnClickDebugGroomParameter", "wait 0.1", "load SceneDebugRoom", "send StageSelect OnClickReturnWorldButton", "wait 0.1");
 		Assert.Contains("scene SceneDebugRoomGroomParameter", Lines);
 		Assert.Contains("scene SceneWorld", Lines);
-		Run("load SceneDebugRoom", "send StageSelect OnClickStartButton", "wait 2.2");
-		Assert.Equal("scene ScenePlayingGame", Lines[Lines.Count - 1]);
 	}
 
 	[Fact]
@@ -79,6 +82,7 @@ public class DebugRoomTests : GameTest
 		Pull(port);
 		Assert.Contains(Lines, line => line.StartsWith("log www.error:"));
 		Assert.False(Pulled("maplist.json"));
+		Assert.Equal("scene SceneDebugRoom", Lines[Lines.Count - 1]);
 
 		using (StageServer server = Serve(new[] { "mapDataA.json", "mapDataZ.json" }, "mapDataA.json")) Pull(server.Port);
 		Assert.Contains("log mapDataZ.json error:404 Not Found", Lines);

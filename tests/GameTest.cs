@@ -29,7 +29,7 @@ public abstract class GameTest : IDisposable
 	{
 		Engine.Reset();
 		Engine.Output = Console.WriteLine;
-		Directory.Delete(DataPath, true);
+		if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
 	}
 
 	/// <summary>Runs the example's commands, one a line.</summary>

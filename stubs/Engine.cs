@@ -62,6 +62,7 @@ namespace UnityStub
 			Time.timeScale = 1f;
 			Time.deltaTime = 0f;
 			Input.Reset();
+			PlayerPrefs.Forget();
 			Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		}
 

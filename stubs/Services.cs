@@ -146,6 +146,9 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Drops what was read, so the next access reads the file again, as a new run does.</summary>
+		internal static void Forget() { loadedFrom = null; }
+
 		static void Set(string key, string type, string value)
 		{
 			Values[key] = new[] { type, value };

@@ -23,7 +23,7 @@ public class MenuTests : GameTest
 
 		Assert.Equal(new[] { "mixer Bgm -9.03", "mixer Se -80", "mixer Voice 0", "scene SceneTitle" }, Lines.Skip(Lines.Count - 4));
 		Run("send SceneTitle OnClickStartButton", "wait 3");
-		Assert.Equal("scene SceneWorld", Lines.Last());
+		Assert.Equal("scene SceneWorld", Lines.Last(line => line.StartsWith("scene")));
 		Restart();
 		OpenOptions();
 	}

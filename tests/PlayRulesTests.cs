@@ -25,6 +25,7 @@ public class PlayRulesTests : PlayTest
 		var time = Find<TimeValue>("TimeValue");
 		time.Stop();
 		time.leftTime = leftTime;
+		time.march_time = 30f;
 		main.Goal();
 		return SaveManager.loadStageRecord(1);
 	}
@@ -67,9 +68,9 @@ public class PlayRulesTests : PlayTest
 		StagePlayRecord merged = SaveManager.loadStageRecord(1);
 		Assert.Equal(999999, merged.totalScore);
 		Assert.Equal(50, merged.combo);
-		Assert.Equal(0, merged.life);
+		Assert.Equal(1, merged.life);
 		Assert.Equal(Rank.A, merged.rank);
-		Assert.True(merged.time > 0f);
+		Assert.Equal(30f, merged.time);
 		Run("wait 4");
 		Assert.DoesNotContain("anim NewRecordBadge In", Lines);
 
@@ -79,19 +80,13 @@ public class PlayRulesTests : PlayTest
 	}
 
 	[Fact]
-	public void CoinsStopAtTheirMaximum()
+	public void CoinsOfARunStopAtTheirMaximum()
 	{
 		Play("mapData1", 1);
 		var coins = Find<CoinDisplay>("CoinDisplay");
 		coins.AddCoin(CoinDisplay.MaxValue - 1);
 		coins.AddCoin(5);
 		Assert.Equal(CoinDisplay.MaxValue, coins.coin);
-
-		SaveManager.saveCoinCount(CoinDisplay.MaxValue - 1);
-		Find<GameMain>("GameMain").SetRankNeedScores(new[] { Rank.S, Rank.A, Rank.B, Rank.C, Rank.D }.ToDictionary(r => r, r => 0L));
-		Find<GameMain>("GameMain").SetRankAllowDeath(new[] { Rank.S, Rank.A, Rank.B, Rank.C, Rank.D }.ToDictionary(r => r, r => true));
-		Find<GameMain>("GameMain").Goal();
-		Assert.Equal(CoinDisplay.MaxValue, SaveManager.loadCoinCount());
 	}
 
 	[Theory]

@@ -4,7 +4,6 @@ using Xunit;
 
 public class SaveRulesTests : GameTest
 {
-	// The costume is left out: SaveManager.loadCurrentCostume does not read the saved value yet.
 	[Fact]
 	public void SavedDataSurvivesARestart()
 	{
@@ -17,6 +16,7 @@ public class SaveRulesTests : GameTest
 		SaveManager.saveSelectedStage("mapData4");
 		SaveManager.saveSelectedStageNumber(4);
 		SaveManager.savePlayedTutorialInWorld();
+		SaveManager.saveCurrentCostume(KohaneModelSwitcher.Costume.Ouka);
 
 		Restart();
 
@@ -26,6 +26,7 @@ public class SaveRulesTests : GameTest
 		Assert.Equal("mapData4", SaveManager.loadSelectedStage());
 		Assert.Equal(4, SaveManager.loadSelectedStageNumber());
 		Assert.True(SaveManager.loadPlayedTutorialInWorld());
+		Assert.Equal(KohaneModelSwitcher.Costume.Ouka, SaveManager.loadCurrentCostume());
 	}
 
 	[Fact]

@@ -39,7 +39,7 @@ public static partial class Scenes
 		provision.Animator("Out", 0.5f, "OnFinishOut");
 		Make.Node("RankCloseButton", provision.transform).Add<Button>();
 		var rankProvision = provision.Add<StageSelectDialogRankProvision>().Set("baseDialogCloseButton", close);
-		foreach (string rank in ranks) rankProvision.Set("score" + rank, Make.Number("Score" + rank, provision.transform, 5, false));
+		foreach (string rank in ranks) rankProvision.Set("score" + rank, Make.Number("Score" + rank, provision.transform, 6, false));
 
 		var stageSelectDialog = dialog.Add<StageSelectDialog>()
 			.Set("numberLabel", Make.Number("StageNumber", dialog.transform, 2, false))

@@ -45,6 +45,9 @@ public class PlayTests : PlayTest
 	[InlineData("PanelIce", "play voiceIce", "anim IceBreakMesh Break=true")]
 	[InlineData("PanelPitfall", "play se_pitfall_open", "anim PitfallOpenMesh Open")]
 	[InlineData("PanelBlank", "anim Model Damage", "play seFall2")]
+	[InlineData("PanelReturn", "anim Model Jump", "play seArrow")]
+	[InlineData("PanelLevelUp", "anim Model Spin", "play sePowerUp")]
+	[InlineData("PanelArrowRandom", "play seArrow", "play seArrow")]
 	public void LandingOnAPanelDoesWhatItsKindSays(string panel, string seen, string heard)
 	{
 		PlayRows("PanelStart", panel, "PanelGoal");

@@ -23,6 +23,10 @@ public static partial class Scenes
 	static void WarmUp()
 	{
 		Make.LoadingCanvas();
+		GameObject rich = Make.Node("NowLoadingRich");
+		rich.Audio("voice_now_loading");
+		rich.Animator("Entry", 0f, "Show", "In", 0.1f, "PlayVoice", "In", 2f, "Close", "Out", 0.5f, "Erase");
+		rich.Add<NowLoadingRich>();
 		Make.Node("SceneWarmUp").Add<SceneWarmUp>();
 	}
 
@@ -30,6 +34,9 @@ public static partial class Scenes
 	{
 		Make.LoadingCanvas();
 		Make.Node("BgmPlayer").Audio("bgm_title");
+		GameObject startSe = Make.Node("StartSe");
+		startSe.Audio("se_start");
+		startSe.Add<AudioSourcePlayer>();
 		Make.Cloud("TitleCloudFar", 0f, 200f, true);
 		Make.Cloud("TitleCloudLeft", -300f, 120f);
 		Make.Cloud("TitleCloudRight", 300f, 80f);

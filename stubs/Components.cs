@@ -49,10 +49,15 @@ namespace UnityEngine
 		/// <summary>The last trigger or state this animator was given.</summary>
 		public string state { get; private set; }
 
-		/// <summary>The host's wiring of an animation clip event: after the trigger or state, the method is sent to this object.</summary>
+		/// <summary>
+		/// The host's wiring of an animation clip event: after the trigger or state, the method is
+		/// sent to this object. Events of the "Entry" state, the one an animator starts in, run
+		/// from the time they are wired.
+		/// </summary>
 		public void AddClipEvent(string trigger, float seconds, string methodName)
 		{
 			clipEvents.Add(new KeyValuePair<string, KeyValuePair<float, string>>(trigger, new KeyValuePair<float, string>(seconds, methodName)));
+			if (trigger == "Entry") Engine.After(this, seconds, true, () => gameObject.SendMessage(methodName));
 		}
 
 		void Enter(string name, string printed)

@@ -121,6 +121,22 @@ public class PlayTests : PlayTest
 	}
 
 	[Fact]
+	public void TimeUpEndsTheGameAtTheNextLandingWithItsVoicesAndNoContinueOffline()
+	{
+		Play("mapData1", 1);
+		Find<TimeValue>("TimeValue").time_limit = 1f;
+		Engine.Reachability = NetworkReachability.NotReachable;
+		DriveToEnd();
+		Run("wait 3");
+
+		Assert.Equal(PlayerControl.CauseOfDeath.TimeUp, Player.causeOfDeath);
+		Assert.Contains("analytics kohanechan.gameover", Lines.Last(l => l.StartsWith("analytics")));
+		int sorry = Lines.IndexOf("play voiceGameOverKohaneSorry");
+		Assert.True(sorry > 0 && Lines.IndexOf("play voiceGameOverByTimeUp") > sorry);
+		Assert.False(Engine.Objects.First(o => o.name == "ContinueButton").activeSelf);
+	}
+
+	[Fact]
 	public void ContinueWatchesTheAdAndResumesWithOneLifeAndFiftySeconds()
 	{
 		FallUntilGameOver();

@@ -25,23 +25,22 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		static bool down, up, held;
+		static bool down, up;
 		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 		public static Vector3 mousePosition;
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 
 		// The host's side: pointer and keys as the player works them.
-		public static void Press(float x, float y) { mousePosition = new Vector3(x, y, 0f); down = held = true; }
+		public static void Press(float x, float y) { mousePosition = new Vector3(x, y, 0f); down = true; }
 		public static void MoveTo(float x, float y) { mousePosition = new Vector3(x, y, 0f); }
-		public static void Release() { up = true; held = false; }
+		public static void Release() { up = true; }
 		public static void SetKey(KeyCode key, bool pressed) { if (pressed) keys.Add(key); else keys.Remove(key); }
 
 		internal static void EndFrame() { down = up = false; }
-		internal static void Reset() { down = up = held = false; keys.Clear(); mousePosition = Vector3.zero; }
+		internal static void Reset() { down = up = false; keys.Clear(); mousePosition = Vector3.zero; }
 	}
 
 	public static class SleepTimeout

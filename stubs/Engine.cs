@@ -246,9 +246,8 @@ namespace UnityStub
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly && script) continue;
-					if (script && !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized) continue;
-					if (script && !Serializable(f.FieldType)) continue;
+					bool serialized = (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsNotSerialized && Serializable(f.FieldType);
+					if (script && !serialized) continue;
 					if (f.DeclaringType == typeof(Transform) && (f.Name == "parentTransform" || f.Name == "children")) continue;
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}

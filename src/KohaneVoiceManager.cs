@@ -1,6 +1,6 @@
 /*
  * Plays the heroine's voice lines. Each public method loads one clip into the shared AudioSource
- * and plays it, cutting off whatever line was set before. Only ForcedlyFall picks from several
+ * and plays it, cutting off whatever line was set before. Jump and ForcedlyFall pick from several
  * clips; the others each play a single fixed clip. Start must run before any call, because the
  * source is fetched there.
  */
@@ -30,7 +30,10 @@ public class KohaneVoiceManager : MonoBehaviour {
     audioSource = GetComponent<AudioSource>();
   }
 
-  public void Jump(){}
+  public void Jump(){
+    audioSource.clip = voiceJump[Random.Range(0, voiceJump.Length)];
+    audioSource.Play();
+  }
 
   public void ForcedlyFall(){
     // The integer form of Random.Range excludes its upper bound. With three fall clips, the index

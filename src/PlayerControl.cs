@@ -403,7 +403,7 @@ public class PlayerControl : MonoBehaviour
                         ClearMoveAxis();
                         jumpVector = Vector3.zero;
                         jump_type = JUMP_TYPE.JUMP_TYPE_NORMAL;
-                        causeOfDeath = CauseOfDeath.TimeUp;
+                        if (player_state_change == PLAYER_STATE.TIMEOUT) causeOfDeath = CauseOfDeath.TimeUp;
                         gameMain.GameOver();
 
                         return;

@@ -60,6 +60,15 @@ public class PlayTests : PlayTest
 	}
 
 	[Fact]
+	public void AnOrdinaryHopGivesOneOfTheJumpVoices()
+	{
+		Play("mapData1", 1);
+		Run("touch 500 300", "move 500 420", "wait 3");
+
+		Assert.Contains(Lines, l => l.StartsWith("play voiceJump_"));
+	}
+
+	[Fact]
 	public void RiddenPanelsTurnIntoFlowersThenFloorAndBreakingPanelsIntoBlanks()
 	{
 		PlayRows("PanelStart", "PanelJumpUp", "PanelIce", "PanelPitfall", "PanelGoal");
@@ -134,6 +143,18 @@ public class PlayTests : PlayTest
 		int sorry = Lines.IndexOf("play voiceGameOverKohaneSorry");
 		Assert.True(sorry > 0 && Lines.IndexOf("play voiceGameOverByTimeUp") > sorry);
 		Assert.False(Engine.Objects.First(o => o.name == "ContinueButton").activeSelf);
+	}
+
+	[Fact]
+	public void ASkullThatTakesTheLastLifeEndsTheGameWithTheSkullVoice()
+	{
+		PlayRows("PanelStart", "PanelDokuro", "PanelGoal");
+		Find<MyLife>("MyLife").nokori_life = 1;
+		DropAt(0f, -2f, 5f);
+
+		Assert.Contains("anim GameOverDialog In", Lines);
+		Assert.Contains("play voiceGameOverBySkullPanel", Lines);
+		Assert.DoesNotContain("play voiceGameOverByTimeUp", Lines);
 	}
 
 	[Fact]

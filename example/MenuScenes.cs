@@ -33,7 +33,7 @@ public static partial class Scenes
 	static void Title()
 	{
 		Make.LoadingCanvas();
-		Make.Node("BgmPlayer").Audio("bgm_title");
+		Make.Node("BgmPlayer").Audio("bgm_title").playOnAwake = true;
 		GameObject startSe = Make.Node("StartSe");
 		startSe.Audio("se_start");
 		startSe.Add<AudioSourcePlayer>();
@@ -46,7 +46,7 @@ public static partial class Scenes
 	static void Option()
 	{
 		Make.LoadingCanvas();
-		Make.Node("BgmPlayer").Audio("bgm_option");
+		Make.Node("BgmPlayer").Audio("bgm_option").playOnAwake = true;
 		Make.Node("SliderVolumeBgm").Add<Slider>();
 		Make.Node("SliderVolumeSe").Add<Slider>();
 		Make.Node("SliderVolumeVoice").Add<Slider>();

@@ -17,6 +17,7 @@ public static partial class Scenes
 		Make.LoadingCanvas();
 		AudioSource bgm = Make.Node("Bgm").Audio("bgm_stage");
 		bgm.volume = 0.3f;
+		bgm.playOnAwake = true;
 		GameObject camera = Make.Node("Main Camera", null, false);
 		camera.tag = "MainCamera";
 		camera.Add<Camera>();

@@ -26,7 +26,7 @@ public static class Program
 		for (int i = 0; i < 500 && Engine.CurrentScene == "SceneWarmUp"; ++i) Engine.Step();
 	}
 
-	/// <summary>Runs one command: load, wait, send, touch, move, release, key, keyup or show.</summary>
+	/// <summary>Runs one command: load, wait, send, touch, move, release, key, keyup, show or network.</summary>
 	public static void Run(string line)
 	{
 		string[] words = line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
@@ -40,7 +40,7 @@ public static class Program
 				Engine.Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
 				break;
 			case "send":
-				GameObject target = GameObject.Find(words[1]);
+				GameObject target = Named(words[1], true);
 				if (target == null) Engine.Print("log no active object " + words[1]);
 				else target.SendMessage(words[2], words.Length > 3 ? Argument(words[3]) : null);
 				break;
@@ -62,14 +62,30 @@ public static class Program
 				Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true), words[0] == "key");
 				break;
 			case "show":
-				GameObject shown = Engine.Objects.FirstOrDefault(o => o.name == words[1]);
-				if (shown == null) Engine.Print("log no object " + words[1]);
+				string name = line.Trim().Substring(4).Trim();
+				GameObject shown = Named(name, false);
+				if (shown == null) Engine.Print("log no object " + name);
 				else Show(shown.transform, 0);
+				break;
+			case "network":
+				Engine.Reachability = (NetworkReachability)Enum.Parse(typeof(NetworkReachability), words[1], true);
 				break;
 			default:
 				Engine.Print("log unknown command " + words[0]);
 				break;
 		}
+	}
+
+	/// <summary>
+	/// The object a command names: NAME is the first of that name (for send, the first active one);
+	/// NAME#N is the Nth, counted from 1 in the order that show lists them.
+	/// </summary>
+	static GameObject Named(string word, bool active)
+	{
+		int hash = word.LastIndexOf('#'), n;
+		if (hash < 0 || !int.TryParse(word.Substring(hash + 1), out n)) return active ? GameObject.Find(word) : Engine.Objects.FirstOrDefault(o => o.name == word);
+		GameObject nth = Engine.Objects.Where(o => o.name == word.Substring(0, hash)).ElementAtOrDefault(n - 1);
+		return active && nth != null && !nth.activeInHierarchy ? null : nth;
 	}
 
 	static float Number(string word) { return float.Parse(word, CultureInfo.InvariantCulture); }
@@ -106,6 +122,8 @@ public static class Program
 		}
 		var slider = o.GetComponent<Slider>();
 		if (slider != null) line.Append(" value=" + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+		var scroll = o.GetComponent<ScrollRect>();
+		if (scroll != null) line.Append(" vertical=" + scroll.verticalNormalizedPosition.ToString("0.##", CultureInfo.InvariantCulture));
 		var button = o.GetComponent<Button>();
 		if (button != null) line.Append(" interactable=" + button.interactable.ToString().ToLowerInvariant());
 		var animator = o.GetComponent<Animator>();

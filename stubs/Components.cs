@@ -16,6 +16,8 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
+		/// <summary>Plays the clip when the object awakes; off unless a scene sets it.</summary>
+		public bool playOnAwake;
 		public bool isPlaying { get; private set; }
 
 		public void Play()

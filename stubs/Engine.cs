@@ -1,9 +1,9 @@
 /*
  * Stand-in for the Unity engine's player loop, the part a host program drives: the objects alive
  * in the loaded scenes, Awake, Start, FixedUpdate with the physics step, Update, coroutines,
- * LateUpdate, end-of-frame destroys and scene loads by a builder that the host registers under each
- * scene's name, 50 frames a second. It also carries the host's side of input and the line output
- * that the other stand-ins print to.
+ * LateUpdate, end-of-frame destroys, audio sources that play on awake and scene loads by a builder
+ * that the host registers under each scene's name, 50 frames a second. It also carries the host's
+ * side of input and the line output that the other stand-ins print to.
  */
 using System;
 using System.Collections;
@@ -32,6 +32,7 @@ namespace UnityStub
 		static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
 		static readonly List<Timer> timers = new List<Timer>();
 		static List<MonoBehaviour> pendingAwake;
+		static readonly List<AudioSource> awakeSources = new List<AudioSource>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static string sceneToLoad;
 		internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
@@ -54,6 +55,7 @@ namespace UnityStub
 			pendingDestroy.Clear();
 			coroutines.Clear();
 			pendingStart.Clear();
+			awakeSources.Clear();
 			timers.Clear();
 			loads.Clear();
 			sceneToLoad = null;
@@ -116,6 +118,7 @@ namespace UnityStub
 		{
 			var b = c as MonoBehaviour;
 			if (b != null && !c.gameObject.isPrefab && c.gameObject.activeInHierarchy) Awake(b);
+			if (c is AudioSource && !c.gameObject.isPrefab && c.gameObject.activeInHierarchy) awakeSources.Add((AudioSource)c);
 		}
 
 		internal static void OnActiveChanged(GameObject o)
@@ -466,6 +469,13 @@ namespace UnityStub
 					Call(b, "Start", null);
 				}
 			}
+			// A source set to play on awake plays once the Starts beside it have run; one that a Start
+			// has already marked for destruction, as a scene's second music player, is never heard.
+			foreach (AudioSource source in awakeSources.ToList())
+			{
+				if (source.playOnAwake && !source.destroyed && !pendingDestroy.Contains(source.gameObject)) source.Play();
+			}
+			awakeSources.Clear();
 		}
 
 		/// <summary>Runs whole frames of 1/50 s.</summary>

@@ -21,7 +21,7 @@ public class MenuTests : GameTest
 		SaveManager.saveSoundVolumeSe(0f);
 		Program.Boot();
 
-		Assert.Equal(new[] { "mixer Bgm -9.03", "mixer Se -80", "mixer Voice 0", "scene SceneTitle" }, Lines.Skip(Lines.Count - 4));
+		Assert.Equal(new[] { "mixer Bgm -9.03", "mixer Se -80", "mixer Voice 0", "play bgm_title", "scene SceneTitle" }, Lines.Skip(Lines.Count - 5));
 		Run("send SceneTitle OnClickStartButton", "wait 3");
 		Assert.Equal("scene SceneWorld", Lines.Last(line => line.StartsWith("scene")));
 		Restart();

@@ -38,7 +38,7 @@ public class ChainingComboCount : MonoBehaviour
         }
         countOfCombo = comboCount;
 		
-        Show();
+        if (comboCount > 0) Show();
     }
 
 	public void Hide()

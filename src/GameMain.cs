@@ -260,7 +260,7 @@ public class GameMain : MonoBehaviour {
 		this.goalDialog.SetRank ( StagePlayRecord.Rank2String( rank ) );
 
 		var record = new StagePlayRecord();
-		record.combo = playerControl.currentCombo;
+		record.combo = playerControl.longestCombo;
 		record.life = left_hp;
 		record.rank = rank;
 		record.time = timeValue.march_time;

@@ -308,6 +308,7 @@ public class PlayerControl : MonoBehaviour
                 {
                     myLife.LostLife();
                     if (myLife.IsZero()) { gameMain.GameOver(); }
+                    causeOfDeath = CauseOfDeath.Fall;
                     CountUpDead();
                     player_state_change = PLAYER_STATE.FALL;
                 }
@@ -340,6 +341,7 @@ public class PlayerControl : MonoBehaviour
                 {
                     myLife.LostLife();
                     if (myLife.IsZero()) { gameMain.GameOver(); }
+                    causeOfDeath = CauseOfDeath.Fall;
                     CountUpDead();
                     player_state_change = PLAYER_STATE.FALL;
                 }

@@ -169,6 +169,7 @@ public class SceneHopping:MonoBehaviour
         
         yield return new WaitForEndOfFrame();
         
+        File.Delete(imagePath);
         Application.CaptureScreenshot(fileName);
 
         shareButtonRectTransform.anchoredPosition = sharedButtonOriginPosition;

@@ -118,7 +118,8 @@ public class SceneOption : MonoBehaviour
   {
     if ((UnityEngine.Object) SceneOption.bgmPlayer == (UnityEngine.Object) null)
       Debug.LogError((object) "SceneOption: bgmPlayer nothing!");
-    UnityEngine.Object.DestroyObject((UnityEngine.Object) SceneOption.bgmPlayer.gameObject);
+    else
+      UnityEngine.Object.DestroyObject((UnityEngine.Object) SceneOption.bgmPlayer.gameObject);
     SceneOption.bgmPlayer = (AudioSource) null;
   }
 

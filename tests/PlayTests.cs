@@ -86,7 +86,7 @@ public class PlayTests : PlayTest
 	}
 
 	[Fact]
-	public void CombosAreShownAndScoredUntilFiveSecondsPassWithoutOne()
+	public void CombosAreShownAndScoredUntilFiveSecondsPassWithoutOneAndTheLongestIsSaved()
 	{
 		PlayRows("PanelStart", "PanelJumpUp", "PanelSpeedUp", "PanelFloor", "PanelGoal");
 
@@ -99,6 +99,11 @@ public class PlayTests : PlayTest
 		DropAt(0f, -2f, 6f);
 		Assert.Equal(0, Player.currentCombo);
 		Assert.Equal(10000f, Find<RectTransform>("ChainingComboCount").anchoredPosition.x);
+		Find<ChainingComboCount>("ChainingComboCount").CountUp(0);
+		Assert.Equal(10000f, Find<RectTransform>("ChainingComboCount").anchoredPosition.x);
+
+		DropAt(0f, 0f, 6f);
+		Assert.Equal(2, SaveManager.loadStageRecord(0).combo);
 	}
 
 	void FallUntilGameOver()
@@ -127,6 +132,23 @@ public class PlayTests : PlayTest
 		Assert.Contains("play voiceGameOverByFall", Lines);
 		Assert.True(GameObject.Find("ContinueButton").activeSelf);
 		Assert.Contains(Lines, l => l.StartsWith("analytics kohanechan.gameover {\"stage number\":0,\"leftover life\":0,"));
+	}
+
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void AFallOnABroomOrAfterTimeUpEndsTheGameWithTheFallVoice(bool timeUp)
+	{
+		PlayRows("PanelStart", "PanelDokuro", "PanelBroom", "PanelGoal");
+		DropAt(0f, -4f, 5f);
+		Find<MyLife>("MyLife").nokori_life = 1;
+		if (timeUp) Find<TimeValue>("TimeValue").time_limit = 0f;
+		DropAt(timeUp ? 10f : 0f, -2f, 0.6f);
+		Assert.Equal(timeUp ? PLAYER_STATE.TIMEOUT : PLAYER_STATE.BROOM, Player.getState());
+		DropAt(10f, -2f, 5f);
+
+		Assert.Contains("anim GameOverDialog In", Lines);
+		Assert.Contains("play voiceGameOverByFall", Lines);
 	}
 
 	[Fact]

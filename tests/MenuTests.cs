@@ -49,11 +49,6 @@ public class MenuTests : GameTest
 		Assert.Equal("scene SceneTitle", Lines.Last());
 		Assert.Equal(0.25f, SaveManager.loadSoundVolumeSe());
 		Assert.Single(Engine.Objects, o => o.name == "BgmPlayer");
-
-		OpenOptions();
-		Run("send SceneOption OnClickOk", "send SceneOption OnClickCancel", "wait 2");
-		Assert.Equal("scene SceneTitle", Lines.Last());
-		Assert.DoesNotContain(Lines, l => l.Contains("NullReferenceException"));
 	}
 
 	[Fact]

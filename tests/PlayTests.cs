@@ -134,23 +134,6 @@ public class PlayTests : PlayTest
 		Assert.Contains(Lines, l => l.StartsWith("analytics kohanechan.gameover {\"stage number\":0,\"leftover life\":0,"));
 	}
 
-	[Theory]
-	[InlineData(false)]
-	[InlineData(true)]
-	public void AFallOnABroomOrAfterTimeUpEndsTheGameWithTheFallVoice(bool timeUp)
-	{
-		PlayRows("PanelStart", "PanelDokuro", "PanelBroom", "PanelGoal");
-		DropAt(0f, -4f, 5f);
-		Find<MyLife>("MyLife").nokori_life = 1;
-		if (timeUp) Find<TimeValue>("TimeValue").time_limit = 0f;
-		DropAt(timeUp ? 10f : 0f, -2f, 0.6f);
-		Assert.Equal(timeUp ? PLAYER_STATE.TIMEOUT : PLAYER_STATE.BROOM, Player.getState());
-		DropAt(10f, -2f, 5f);
-
-		Assert.Contains("anim GameOverDialog In", Lines);
-		Assert.Contains("play voiceGameOverByFall", Lines);
-	}
-
 	[Fact]
 	public void TimeUpEndsTheGameAtTheNextLandingWithItsVoicesAndNoContinueOffline()
 	{

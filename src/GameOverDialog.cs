@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class GameOverDialog : MonoBehaviour
 {
     private RectTransform rt;
-    private AudioSource audioSouce;
+    private AudioSource audioSource;
 	
 	[SerializeField] private GameObject buttonContinue;
     
@@ -18,7 +18,7 @@ public class GameOverDialog : MonoBehaviour
 
 	void Start () {
         rt = GetComponent<RectTransform>();
-        audioSouce = GetComponent<AudioSource>();
+        audioSource = GetComponent<AudioSource>();
 
 		Hide();
 	}
@@ -47,12 +47,12 @@ public class GameOverDialog : MonoBehaviour
         switch (kohane.causeOfDeath)
         {
             case PlayerControl.CauseOfDeath.Fall:
-                audioSouce.clip = voiceGameOverByFall;
-                audioSouce.Play();
+                audioSource.clip = voiceGameOverByFall;
+                audioSource.Play();
                 break;
             case PlayerControl.CauseOfDeath.SkullPanel:
-                audioSouce.clip = voiceGameOverBySkullPanel;
-                audioSouce.Play();
+                audioSource.clip = voiceGameOverBySkullPanel;
+                audioSource.Play();
                 break;
             case PlayerControl.CauseOfDeath.TimeUp:
                 StartCoroutine(CallGameOverVoiceTimeUp());
@@ -65,13 +65,13 @@ public class GameOverDialog : MonoBehaviour
     
     private IEnumerator CallGameOverVoiceTimeUp()
     {
-        audioSouce.clip = voiceGameOverKohaneSorry;
-        audioSouce.Play();
+        audioSource.clip = voiceGameOverKohaneSorry;
+        audioSource.Play();
                 
         yield return new WaitForSeconds(1.876f);
         
-        audioSouce.clip = voiceGameOverByTimeUp;
-        audioSouce.Play();
+        audioSource.clip = voiceGameOverByTimeUp;
+        audioSource.Play();
     }
 
 	public void ShowButtonsByNetworkState()

@@ -42,12 +42,12 @@ public class PictureNumber : MonoBehaviour
 			this.digit = 1;
 		}
 
-		this.Initailize ();
+		this.Initialize ();
 		this.SetValue (0);
 	}
 
 
-	private void Initailize ()
+	private void Initialize ()
 	{
 		if ( this.initialized ) {
 			return;
@@ -70,7 +70,7 @@ public class PictureNumber : MonoBehaviour
 	public void SetValue ( int value )
 	{
 		if ( !this.initialized ) {
-			this.Initailize ();
+			this.Initialize ();
 		}
 
 		// ERROR value;

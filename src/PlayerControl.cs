@@ -48,7 +48,7 @@ public class PlayerControl : MonoBehaviour
     private Vector3 jumpVector;
 
     public int currentCombo;
-    private float timeOfComboChaninable = 0.0f;
+    private float timeOfComboChainable = 0.0f;
 
     private float axis_x;
     private float axis_z;
@@ -77,7 +77,7 @@ public class PlayerControl : MonoBehaviour
     private KohaneVoiceManager voice;
     private KohaneSeSpeaker se;
     private ChainingComboCount chainingComboCount;
-    private readonly Dictionary<Panel.KIND, string> dictionaryOfJumpAnimatiorn = new Dictionary<Panel.KIND, string>()
+    private readonly Dictionary<Panel.KIND, string> dictionaryOfJumpAnimation = new Dictionary<Panel.KIND, string>()
     {
         {Panel.KIND.NORMAL, "Jump"},
         {Panel.KIND.JUMP_UP, "Spin"},
@@ -167,7 +167,7 @@ public class PlayerControl : MonoBehaviour
             case PLAYER_STATE.STANDBY:
                 StalkingPlayer();
                 falling = IsFalling();
-                AvertOutleapGaol();
+                AvertOutleapGoal();
                 break;
 
             case PLAYER_STATE.PRE_PLAYINGGAME:
@@ -196,7 +196,7 @@ public class PlayerControl : MonoBehaviour
 
                 falling = IsFalling();
                 MonitorCombo();
-                AvertOutleapGaol();
+                AvertOutleapGoal();
                 break;
 
             case PLAYER_STATE.PLAYINGGAME:
@@ -225,7 +225,7 @@ public class PlayerControl : MonoBehaviour
 
                 falling = IsFalling();
                 MonitorCombo();
-                AvertOutleapGaol();
+                AvertOutleapGoal();
                 break;
 
             // ゴールエリアに入った
@@ -237,7 +237,7 @@ public class PlayerControl : MonoBehaviour
                 StalkingPlayer();
                 FloatUpAfterGoal();
                 MonitorCombo();
-                AvertOutleapGaol();
+                AvertOutleapGoal();
                 break;
 
             // ゴールしました
@@ -281,7 +281,7 @@ public class PlayerControl : MonoBehaviour
                         break;
                 }
 
-                AvertOutleapGaol();
+                AvertOutleapGoal();
                 break;
 
             case PLAYER_STATE.GAME_OVER:
@@ -345,7 +345,7 @@ public class PlayerControl : MonoBehaviour
                     CountUpDead();
                     player_state_change = PLAYER_STATE.FALL;
                 }
-                AvertOutleapGaol();
+                AvertOutleapGoal();
                 break;
 
             case PLAYER_STATE.DOKURO_DAMAGE:
@@ -830,7 +830,7 @@ public class PlayerControl : MonoBehaviour
             }
             else
             {
-                string key = dictionaryOfJumpAnimatiorn[p.GetKind()];
+                string key = dictionaryOfJumpAnimation[p.GetKind()];
                 model.animator.SetTrigger(key);
                 hopControl.Action(key);
             }
@@ -971,7 +971,7 @@ public class PlayerControl : MonoBehaviour
         jumpLevel = 3;
         speedLevel = 3;
         currentCombo = 0;
-        timeOfComboChaninable = 0.0f;
+        timeOfComboChainable = 0.0f;
         longestCombo = 0;
         isReservedJump = false;
     }
@@ -985,16 +985,16 @@ public class PlayerControl : MonoBehaviour
     // ジョイパッドで操作
     void JoystickControl()
     {
-        Vector3 currentAcal = new Vector3(joypad.value.x, 0.0f, joypad.value.y);
-        Vector3 currentMale = new Vector3(axis_x, 0.0f, axis_z);
+        Vector3 joypadAxis = new Vector3(joypad.value.x, 0.0f, joypad.value.y);
+        Vector3 currentAxis = new Vector3(axis_x, 0.0f, axis_z);
 
-        Vector3 resultAcal = Vector3.Lerp(
-            currentMale, currentAcal,
+        Vector3 resultAxis = Vector3.Lerp(
+            currentAxis, joypadAxis,
             (joypad.touched) == true ? joypadSensitivityPositive : joypadSensitivityNegative
             );
 
-        axis_x = resultAcal.x;
-        axis_z = resultAcal.z;
+        axis_x = resultAxis.x;
+        axis_z = resultAxis.z;
     }
     
     // 上限速度を上げる
@@ -1245,7 +1245,7 @@ public class PlayerControl : MonoBehaviour
     void IncrementCombo()
     {
         currentCombo++;
-        timeOfComboChaninable = TIME_OF_COMBO_CHAINABLE;
+        timeOfComboChainable = TIME_OF_COMBO_CHAINABLE;
 
         if (currentCombo > longestCombo) { longestCombo = currentCombo; }
 
@@ -1256,18 +1256,16 @@ public class PlayerControl : MonoBehaviour
     void CutCombo()
     {
         currentCombo = 0;
-        timeOfComboChaninable = 0.0f;
+        timeOfComboChainable = 0.0f;
         chainingComboCount.Hide();
     }
 
     void MonitorCombo()
     {
-        float combo = timeOfComboChaninable;
-
-        if (combo > 0.0f)
+        if (timeOfComboChainable > 0.0f)
         {
-            timeOfComboChaninable -= Time.deltaTime;
-            if (timeOfComboChaninable <= 0.0f)
+            timeOfComboChainable -= Time.deltaTime;
+            if (timeOfComboChainable <= 0.0f)
             {
                 CutCombo();
             }
@@ -1323,7 +1321,7 @@ public class PlayerControl : MonoBehaviour
         isFinishedLoadStage = true;
     }
 
-    void AvertOutleapGaol()
+    void AvertOutleapGoal()
     {
         if (transform.position.z > 0.0f)
         {

@@ -7,12 +7,12 @@ public class ProfileSampleVoice : MonoBehaviour
 
   public void OnClickSampleVoiceButton()
   {
-    AudioSource component = this.GetComponent<AudioSource>();
+    AudioSource audioSource = this.GetComponent<AudioSource>();
     int length = this.voices.Length;
     if (length <= 0)
       return;
     int index = UnityEngine.Random.Range(0, length);
-    component.clip = this.voices[index];
-    component.Play();
+    audioSource.clip = this.voices[index];
+    audioSource.Play();
   }
 }

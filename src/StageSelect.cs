@@ -143,8 +143,8 @@ public class StageSelect : MonoBehaviour
      var button = Instantiate((UnityEngine.Object) original, zero, identity) as GameObject;
       button.transform.SetParent((Transform) stageListViewContentsBox.GetComponent<RectTransform>());
       button.transform.localScale = new Vector3(1f, 1f, 1f);
-      UnityEngine.UI.Text componentInChildren = button.GetComponentInChildren<UnityEngine.UI.Text>();
-      componentInChildren.text = "dl:" + name.Replace(".json", string.Empty);
+      UnityEngine.UI.Text buttonText = button.GetComponentInChildren<UnityEngine.UI.Text>();
+      buttonText.text = "dl:" + name.Replace(".json", string.Empty);
     }
   }
 

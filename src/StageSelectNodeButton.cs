@@ -13,9 +13,9 @@ public class StageSelectNodeButton : MonoBehaviour
 
   public void OnClick()
   {
-    UnityEngine.UI.Text componentInChildren = this.gameObject.GetComponentInChildren<UnityEngine.UI.Text>();
-    this.selectedStageName.GetComponent<UnityEngine.UI.Text>().text = componentInChildren.text;
-    SaveManager.saveSelectedStage(componentInChildren.text);
+    UnityEngine.UI.Text buttonText = this.gameObject.GetComponentInChildren<UnityEngine.UI.Text>();
+    this.selectedStageName.GetComponent<UnityEngine.UI.Text>().text = buttonText.text;
+    SaveManager.saveSelectedStage(buttonText.text);
     SaveManager.saveSelectedStageNumber(0);
   }
 }

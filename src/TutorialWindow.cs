@@ -19,7 +19,7 @@ public class TutorialWindow : MonoBehaviour
 	private int pageNumber = 0;
 	private RectTransform rc;
 	private Animator animator;
-	private AudioSource audioSouce;
+	private AudioSource audioSource;
 	/// <summary>
 	/// One flag per voiced page, with the same indices as pages; the voice coroutines set them and
 	/// Open clears them, so voices replay on every opening.
@@ -32,7 +32,7 @@ public class TutorialWindow : MonoBehaviour
 	void Start () {
 		this.rc = this.GetComponent<RectTransform> ();
 		this.animator = this.GetComponent<Animator>();
-		this.audioSouce = this.GetComponent<AudioSource>();
+		this.audioSource = this.GetComponent<AudioSource>();
 		this.pageNumber = 0;
 		for ( int i = 0; i < this.pages.Length; ++i ) {
 			this.pages[i].SetActive(i == this.pageNumber);
@@ -72,7 +72,7 @@ public class TutorialWindow : MonoBehaviour
 		// them.
 		this.StopCoroutine ("PlayVoiceP1");
 		this.StopCoroutine ("PlayVoiceP2");
-		this.audioSouce.Stop ();
+		this.audioSource.Stop ();
 	}
 
 
@@ -98,7 +98,7 @@ public class TutorialWindow : MonoBehaviour
 			{
 				this.StopCoroutine ("PlayVoiceP1");
 				this.StopCoroutine ("PlayVoiceP2");
-				this.audioSouce.Stop ();
+				this.audioSource.Stop ();
 				this.PlayVoice(i);
 			}
 		}
@@ -126,8 +126,8 @@ public class TutorialWindow : MonoBehaviour
 	private IEnumerator PlayVoiceP1 () {
 		this.playedVoice [0] = true;
 
-		this.audioSouce.clip = this.voiceP1;
-		this.audioSouce.Play ();
+		this.audioSource.clip = this.voiceP1;
+		this.audioSource.Play ();
 
 		yield return null;
 	}
@@ -136,14 +136,14 @@ public class TutorialWindow : MonoBehaviour
 	private IEnumerator PlayVoiceP2 () {
 		this.playedVoice [1] = true;
 
-		this.audioSouce.clip = this.voiceP2_1;
-		this.audioSouce.Play ();
+		this.audioSource.clip = this.voiceP2_1;
+		this.audioSource.Play ();
 
 		// Page two plays its first clip and switches to the second after three seconds; leaving
 		// the page earlier stops the coroutine before the switch.
 		yield return new WaitForSeconds ( 3f );
-		this.audioSouce.clip = this.voiceP2_2;
-		this.audioSouce.Play ();
+		this.audioSource.clip = this.voiceP2_2;
+		this.audioSource.Play ();
 
 		yield return null;
 	}

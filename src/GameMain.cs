@@ -275,7 +275,7 @@ public class GameMain : MonoBehaviour {
 		// higher combo, life and score, higher rank enum value, and shorter time.
 		record.combo = record.combo > prevRecord.combo ? record.combo : prevRecord.combo;
 		record.life = record.life > prevRecord.life ? record.life : prevRecord.life;
-		record.rank = (int)record.rank > (int)prevRecord.rank ? record.rank : prevRecord.rank;
+		record.rank = record.rank > prevRecord.rank ? record.rank : prevRecord.rank;
 		// A saved time of zero or less counts as no time yet, so the new time is taken.
 		record.time = record.time < prevRecord.time || prevRecord.time <= 0 ? record.time : prevRecord.time;
 		record.totalScore = record.totalScore > prevRecord.totalScore ? record.totalScore : prevRecord.totalScore;

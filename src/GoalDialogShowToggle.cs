@@ -8,9 +8,9 @@ public class GoalDialogShowToggle : MonoBehaviour
 
 	private bool isShow = true;
 
-	private Dictionary<RectTransform, object> objectsOriginalAnchoredPositions = new Dictionary<RectTransform, object>();
+	private Dictionary<RectTransform, Vector2> objectsOriginalAnchoredPositions = new Dictionary<RectTransform, Vector2>();
 	
-	private Dictionary<RectTransform, object> objectsOriginalScales = new Dictionary<RectTransform, object>();
+	private Dictionary<RectTransform, Vector3> objectsOriginalScales = new Dictionary<RectTransform, Vector3>();
 
 	void Start ()
 	{
@@ -33,8 +33,8 @@ public class GoalDialogShowToggle : MonoBehaviour
 		{
 			foreach (var rt in togglableObjects)
 			{
-				rt.anchoredPosition = (Vector2)objectsOriginalAnchoredPositions[rt];
-				rt.transform.localScale = (Vector3)objectsOriginalScales[rt];
+				rt.anchoredPosition = objectsOriginalAnchoredPositions[rt];
+				rt.transform.localScale = objectsOriginalScales[rt];
 			}
 		}
 		

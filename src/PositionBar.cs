@@ -16,25 +16,25 @@ public class PositionBar : MonoBehaviour
     pictNumber = transform.FindChild("PictureNumber").GetComponent<PictureNumber>();
     playerSymbol = transform.FindChild("PlayerSymbol").GetComponent<RectTransform>();
     this.UpdateFacePosition(0.0f);
-    this.pictNumber.SetValue((int) System.Math.Truncate(0.0));
+    this.pictNumber.SetValue(0);
   }
 
   private IEnumerator Exec()
   {
-    while ((UnityEngine.Object) this.goalField == (UnityEngine.Object) null)
+    while (this.goalField == null)
     {
       this.goalField = GameObject.Find("PanelGoal");
-      yield return (object) new WaitForSeconds(0.1f);
+      yield return new WaitForSeconds(0.1f);
     }
-    while ((UnityEngine.Object) this.startField == (UnityEngine.Object) null)
+    while (this.startField == null)
     {
       this.startField = GameObject.Find("PanelStart");
-      yield return (object) new WaitForSeconds(0.1f);
+      yield return new WaitForSeconds(0.1f);
     }
-    while ((UnityEngine.Object) this.player == (UnityEngine.Object) null)
+    while (this.player == null)
     {
       this.player = GameObject.Find("Kohane");
-      yield return (object) new WaitForSeconds(0.1f);
+      yield return new WaitForSeconds(0.1f);
     }
     float startPosition = this.startField.transform.position.z;
     float goalPosition = this.goalField.transform.position.z;
@@ -47,16 +47,16 @@ public class PositionBar : MonoBehaviour
       per = Mathf.Max(0.0f, per);
       per = Mathf.Min(1f, per);
       this.UpdateFacePosition(per);
-      this.pictNumber.SetValue((int) System.Math.Truncate((double) (per * 100f)));
-      yield return (object) new WaitForSeconds(0.03f);
+      this.pictNumber.SetValue((int) System.Math.Truncate(per * 100f));
+      yield return new WaitForSeconds(0.03f);
       if (this.goaled)
       {
         this.UpdateFacePosition(1f);
-        this.pictNumber.SetValue((int) System.Math.Truncate(100.0));
+        this.pictNumber.SetValue(100);
         break;
       }
     }
-    yield return (object) null;
+    yield return null;
   }
 
   private void UpdateFacePosition(float per)

@@ -27,7 +27,7 @@ public class ProfileBoardManager : MonoBehaviour
         this.touchBlocker.SetActive(true);
         break;
       default:
-        Debug.LogError((object) ("ProfileBoardManager::Show, unkown character : " + character));
+        Debug.LogError("ProfileBoardManager::Show, unkown character : " + character);
         break;
     }
   }

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 public class SceneOption : MonoBehaviour
 {
-  private static AudioSource bgmPlayer = (AudioSource) null;
+  private static AudioSource bgmPlayer = null;
   [SerializeField]
   private AudioMixer mixer;
   private float volumeBgm;
@@ -29,15 +29,15 @@ public class SceneOption : MonoBehaviour
     this.sliderVolumeBgm.value = this.volumeBgm;
     this.sliderVolumeSe.value = this.volumeSe;
     this.sliderVolumeVoice.value = this.volumeVoice;
-    if ((UnityEngine.Object) SceneOption.bgmPlayer == (UnityEngine.Object) null)
+    if (SceneOption.bgmPlayer == null)
     {
       SceneOption.bgmPlayer = GameObject.Find("BgmPlayer").GetComponent<AudioSource>();
-      UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object) SceneOption.bgmPlayer.gameObject);
+      UnityEngine.Object.DontDestroyOnLoad(SceneOption.bgmPlayer.gameObject);
     }
     foreach (AudioSource audioSource in UnityEngine.Object.FindObjectsOfType<AudioSource>())
     {
-      if (audioSource.gameObject.name == "BgmPlayer" && (UnityEngine.Object) audioSource.gameObject != (UnityEngine.Object) SceneOption.bgmPlayer.gameObject)
-        UnityEngine.Object.Destroy((UnityEngine.Object) audioSource.gameObject);
+      if (audioSource.gameObject.name == "BgmPlayer" && audioSource.gameObject != SceneOption.bgmPlayer.gameObject)
+        UnityEngine.Object.Destroy(audioSource.gameObject);
     }
   }
 
@@ -55,19 +55,19 @@ public class SceneOption : MonoBehaviour
   public void OnClickNews()
   {
     this.SaveProperties();
-    this.StartCoroutine(this.LoadScene("SceneShop", (SceneOption.OnFinishLoadScene) null));
+    this.StartCoroutine(this.LoadScene("SceneShop", null));
   }
 
   public void OnClickProfile()
   {
     this.SaveProperties();
-    this.StartCoroutine(this.LoadScene("SceneProfile", (SceneOption.OnFinishLoadScene) null));
+    this.StartCoroutine(this.LoadScene("SceneProfile", null));
   }
 
   public void OnClickCredit()
   {
     this.SaveProperties();
-    this.StartCoroutine(this.LoadScene("SceneCredit", (SceneOption.OnFinishLoadScene) null));
+    this.StartCoroutine(this.LoadScene("SceneCredit", null));
   }
 
   public void OnClickTutorial()
@@ -105,22 +105,22 @@ public class SceneOption : MonoBehaviour
     NowLoadingSimple.Show();
     AsyncOperation state = Application.LoadLevelAsync(scene);
     state.allowSceneActivation = false;
-    while ((double) state.progress < 0.899999976158142)
-      yield return (object) new WaitForSeconds(0.1f);
-    yield return (object) new WaitForSeconds(0.5f);
+    while (state.progress < 0.9f)
+      yield return new WaitForSeconds(0.1f);
+    yield return new WaitForSeconds(0.5f);
     if (proc != null)
       proc();
     state.allowSceneActivation = true;
-    yield return (object) state;
+    yield return state;
   }
 
   private void EraseBgm()
   {
-    if ((UnityEngine.Object) SceneOption.bgmPlayer == (UnityEngine.Object) null)
-      Debug.LogError((object) "SceneOption: bgmPlayer nothing!");
+    if (SceneOption.bgmPlayer == null)
+      Debug.LogError("SceneOption: bgmPlayer nothing!");
     else
-      UnityEngine.Object.DestroyObject((UnityEngine.Object) SceneOption.bgmPlayer.gameObject);
-    SceneOption.bgmPlayer = (AudioSource) null;
+      UnityEngine.Object.DestroyObject(SceneOption.bgmPlayer.gameObject);
+    SceneOption.bgmPlayer = null;
   }
 
   private delegate void OnFinishLoadScene();

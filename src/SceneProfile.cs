@@ -13,10 +13,10 @@ public class SceneProfile : MonoBehaviour
     NowLoadingSimple.Show();
     AsyncOperation state = Application.LoadLevelAsync(scene);
     state.allowSceneActivation = false;
-    while ((double) state.progress < 0.899999976158142)
-      yield return (object) new WaitForSeconds(0.1f);
-    yield return (object) new WaitForSeconds(0.5f);
+    while (state.progress < 0.9f)
+      yield return new WaitForSeconds(0.1f);
+    yield return new WaitForSeconds(0.5f);
     state.allowSceneActivation = true;
-    yield return (object) state;
+    yield return state;
   }
 }

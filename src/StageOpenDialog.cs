@@ -27,7 +27,7 @@ public class StageOpenDialog : MonoBehaviour
 
   private void Start()
   {
-    if ((UnityEngine.Object) this.rc == (UnityEngine.Object) null)
+    if (this.rc == null)
       this.rc = this.GetComponent<RectTransform>();
     this.image = this.transform.FindChild("StageOpenDialogCore").GetComponent<UnityEngine.UI.Image>();
     this.sprites = new Sprite[30];
@@ -51,14 +51,14 @@ public class StageOpenDialog : MonoBehaviour
       string str = number.ToString().PadLeft(2, '0');
       string path = "StageOpenSprite/stage_" + str + "/stage_" + str + "_" + i.ToString().PadLeft(4, '0');
       this.sprites[i] = Resources.Load<Sprite>(path);
-      yield return (object) null;
+      yield return null;
     }
     this.setuped = true;
   }
 
   public void Show()
   {
-    if ((UnityEngine.Object) this.rc == (UnityEngine.Object) null)
+    if (this.rc == null)
       this.rc = this.GetComponent<RectTransform>();
     this.rc.anchoredPosition = Vector2.zero;
     this.StartCoroutine(this.Showing());
@@ -71,19 +71,19 @@ public class StageOpenDialog : MonoBehaviour
 
   private IEnumerator Showing()
   {
-    yield return (object) null;
+    yield return null;
     this.startVoice.Play();
     this.startVoiceRes.PlayDelayed(1.8f);
     for (int i = 0; i < 30; ++i)
     {
       this.image.sprite = this.sprites[i];
-      yield return (object) new WaitForSeconds(0.0333333351f);
+      yield return new WaitForSeconds(0.0333333351f);
     }
-    UnityEngine.Object.Destroy((UnityEngine.Object) this.image.gameObject);
+    UnityEngine.Object.Destroy(this.image.gameObject);
     GameMain gameMain = UnityEngine.Object.FindObjectOfType<GameMain>();
     gameMain.GamePreStart();
-    yield return (object) new WaitForSeconds(2f);
-    UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject);
+    yield return new WaitForSeconds(2f);
+    UnityEngine.Object.Destroy(this.gameObject);
     this.Hide();
   }
 }

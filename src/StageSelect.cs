@@ -16,7 +16,7 @@ public class StageSelect : MonoBehaviour
   {
     this.costume = SaveManager.loadCurrentCostume();
     this.costumeSwitchText = GameObject.Find("CostumeSwitch").GetComponentInChildren<UnityEngine.UI.Text>();
-    this.costumeSwitchText.text = "Costume: " + (object) this.costume;
+    this.costumeSwitchText.text = "Costume: " + this.costume;
     this.StartCoroutine("LoadDownloadedStages");
   }
 
@@ -40,7 +40,7 @@ public class StageSelect : MonoBehaviour
         break;
     }
     SaveManager.saveCurrentCostume(this.costume);
-    this.costumeSwitchText.text = "Costume: " + (object) this.costume;
+    this.costumeSwitchText.text = "Costume: " + this.costume;
   }
 
   public void OnClickPullStage()
@@ -57,30 +57,30 @@ public class StageSelect : MonoBehaviour
   private IEnumerator PullStage()
   {
     WWW www = new WWW("http://stages.example/maplist.json");
-    yield return (object) www;
-    while ((double) www.progress < 0.899999976158142)
-      yield return (object) null;
+    yield return www;
+    while (www.progress < 0.9f)
+      yield return null;
     if (!string.IsNullOrEmpty(www.error))
     {
-      Debug.LogError((object) ("www.error:" + www.error));
+      Debug.LogError("www.error:" + www.error);
       NowLoadingSimple.Hide();
       Application.LoadLevel("SceneDebugRoom");
     }
     else
     {
       File.WriteAllBytes(Application.persistentDataPath + "/maplist.json", www.bytes);
-      yield return (object) this.StartCoroutine("PullStages");
+      yield return this.StartCoroutine("PullStages");
     }
   }
 
   private IEnumerator PullStages()
   {
     WWW filereader = new WWW("file://" + Application.persistentDataPath + "/maplist.json");
-    while ((double) filereader.progress < 0.899999976158142)
-      yield return (object) new WaitForSeconds(0.01f);
+    while (filereader.progress < 0.9f)
+      yield return new WaitForSeconds(0.01f);
     if (!string.IsNullOrEmpty(filereader.error))
     {
-      Debug.LogError((object) ("maplist error:" + filereader.error));
+      Debug.LogError("maplist error:" + filereader.error);
       NowLoadingSimple.Hide();
       Application.LoadLevel("SceneDebugRoom");
     }
@@ -88,21 +88,21 @@ public class StageSelect : MonoBehaviour
     {
       System.Collections.Generic.Dictionary<string, object> dictionary = Json.Deserialize(filereader.text) as System.Collections.Generic.Dictionary<string, object>;
       IList list = dictionary["list"] as IList;
-      foreach (object fileName in (IEnumerable) list)
+      foreach (object fileName in list)
       {
         string targetPath = Application.persistentDataPath + "/" + fileName;
         if (!StageSelect.IsInsideFolder(Application.persistentDataPath, targetPath))
         {
-          Debug.LogError((object) (string.Concat(fileName, (object) " error: invalid stage file name")));
+          Debug.LogError(fileName + " error: invalid stage file name");
           continue;
         }
         WWW www = new WWW(TEST_STAGE_DATA_BASE_URL + fileName);
-        yield return (object) www;
-        while ((double) www.progress < 0.899999976158142)
-          yield return (object) new WaitForSeconds(0.01f);
+        yield return www;
+        while (www.progress < 0.9f)
+          yield return new WaitForSeconds(0.01f);
         if (!string.IsNullOrEmpty(www.error))
         {
-          Debug.Log((object) (string.Concat(fileName, (object) " error:", (object) www.error)));
+          Debug.Log(fileName + " error:" + www.error);
           NowLoadingSimple.Hide();
           Application.LoadLevel("SceneDebugRoom");
           yield break;
@@ -114,7 +114,7 @@ public class StageSelect : MonoBehaviour
       }
       NowLoadingSimple.Hide();
       Application.LoadLevel("SceneDebugRoom");
-      yield return (object) null;
+      yield return null;
     }
   }
 
@@ -129,19 +129,16 @@ public class StageSelect : MonoBehaviour
   {
     GameObject stageListViewContentsBox = GameObject.Find("Contens");
     WWW filereader = new WWW("file://" + Application.persistentDataPath + "/maplist.json");
-    while ((double) filereader.progress < 0.899999976158142)
-      yield return (object) new WaitForSeconds(0.01f);
+    while (filereader.progress < 0.9f)
+      yield return new WaitForSeconds(0.01f);
     if (!string.IsNullOrEmpty(filereader.error))
       yield break;
     System.Collections.Generic.Dictionary<string, object> dictionary = Json.Deserialize(filereader.text) as System.Collections.Generic.Dictionary<string, object>;
     IList list = dictionary["list"] as IList;
-    foreach (string name in (IEnumerable) list)
+    foreach (string name in list)
     {
-      GameObject original = this.prefabStageButton;
-      Vector3 zero = Vector3.zero;
-      Quaternion identity = Quaternion.identity;
-     var button = Instantiate((UnityEngine.Object) original, zero, identity) as GameObject;
-      button.transform.SetParent((Transform) stageListViewContentsBox.GetComponent<RectTransform>());
+      var button = Instantiate(this.prefabStageButton, Vector3.zero, Quaternion.identity) as GameObject;
+      button.transform.SetParent(stageListViewContentsBox.GetComponent<RectTransform>());
       button.transform.localScale = new Vector3(1f, 1f, 1f);
       UnityEngine.UI.Text buttonText = button.GetComponentInChildren<UnityEngine.UI.Text>();
       buttonText.text = "dl:" + name.Replace(".json", string.Empty);
@@ -167,11 +164,11 @@ public class StageSelect : MonoBehaviour
   {
     AsyncOperation state = Application.LoadLevelAsync("ScenePlayingGame");
     state.allowSceneActivation = false;
-    while ((double) state.progress < 0.899999976158142)
-      yield return (object) new WaitForSeconds(0.0f);
-    yield return (object) new WaitForSeconds(2f);
+    while (state.progress < 0.9f)
+      yield return new WaitForSeconds(0.0f);
+    yield return new WaitForSeconds(2f);
     state.allowSceneActivation = true;
-    yield return (object) state;
+    yield return state;
   }
 
   private IEnumerator DeleteStage()
@@ -181,6 +178,6 @@ public class StageSelect : MonoBehaviour
     foreach (string str in files)
       File.Delete(str);
     Application.LoadLevel("SceneDebugRoom");
-    yield return (object) null;
+    yield return null;
   }
 }

@@ -35,7 +35,7 @@ public class TimeValue : MonoBehaviour
         break;
       case TIME_TYPE.START:
         this.UpdateLeftTime();
-        if ((double) this.leftTime >= 0.0)
+        if (this.leftTime >= 0.0f)
         {
           float deltaTime = Time.deltaTime;
           if (deltaTime > float.MaxValue - this.march_time)
@@ -48,9 +48,9 @@ public class TimeValue : MonoBehaviour
         }
         break;
     }
-    if ((double) this.leftTime >= 0.0)
+    if (this.leftTime >= 0.0f)
     {
-      this.time_value_second.SetValue((int) System.Math.Truncate((double) this.leftTime));
+      this.time_value_second.SetValue((int) System.Math.Truncate(this.leftTime));
       this.time_value_third.SetValue((int) ((double) this.leftTime % 1.0 * 10.0));
     }
     else
@@ -77,20 +77,20 @@ public class TimeValue : MonoBehaviour
     else
       this.get_time += time;
     float shownTime = time;
-    if ((double) shownTime > (double) TimeValue.MaxAddValue)
+    if (shownTime > TimeValue.MaxAddValue)
       shownTime = TimeValue.MaxAddValue;
-    if ((double) shownTime < (double) TimeValue.MinAddValue)
+    if (shownTime < TimeValue.MinAddValue)
       shownTime = TimeValue.MinAddValue;
-    this.timeAddDisplay.Show((int) System.Math.Truncate((double) shownTime));
+    this.timeAddDisplay.Show((int) System.Math.Truncate(shownTime));
   }
 
   public void Continue()
   {
     this.StartGame();
-    if ((double) this.leftTime >= (double) TimeValue.RecoveryTimeAtContinue)
+    if (this.leftTime >= TimeValue.RecoveryTimeAtContinue)
       return;
     float shortage = TimeValue.RecoveryTimeAtContinue - this.leftTime;
-    if ((double) shortage > (double) TimeValue.RecoveryTimeAtContinue)
+    if (shortage > TimeValue.RecoveryTimeAtContinue)
     {
       this.AddTime(shortage - TimeValue.RecoveryTimeAtContinue);
       this.AddTime(TimeValue.RecoveryTimeAtContinue);
@@ -112,7 +112,7 @@ public class TimeValue : MonoBehaviour
       this.leftTime = float.MaxValue;
     else
       this.leftTime = remaining + this.get_time;
-    if ((double) this.leftTime <= (double) TimeValue.MaxValue)
+    if (this.leftTime <= TimeValue.MaxValue)
       return;
     this.leftTime = TimeValue.MaxValue;
   }

@@ -62,7 +62,7 @@ public class PositionBar : MonoBehaviour
   private void UpdateFacePosition(float per)
   {
     float angle = 290f + 55f * per;
-    float radian = angle * 0.017453292f;
+    float radian = angle * Mathf.Deg2Rad;
     float radius = 130f;
     this.playerSymbol.anchoredPosition = new Vector2(radius * Mathf.Cos(radian), radius * Mathf.Sin(radian));
   }

@@ -30,7 +30,7 @@ public class StageOpenDialog : MonoBehaviour
     if (this.rc == null)
       this.rc = this.GetComponent<RectTransform>();
     this.image = this.transform.FindChild("StageOpenDialogCore").GetComponent<UnityEngine.UI.Image>();
-    this.sprites = new Sprite[30];
+    this.sprites = new Sprite[ANIMATION_LENGTH];
     this.setuped = false;
     this.startVoice = this.transform.FindChild("StageOpenVoice").GetComponent<AudioSource>();
     this.startVoiceRes = this.transform.FindChild("StageOpenVoiceRes").GetComponent<AudioSource>();
@@ -46,7 +46,7 @@ public class StageOpenDialog : MonoBehaviour
     int number = stageNumber;
     if (stageNumber < 0 || stageNumber > 10)
       number = 1;
-    for (int i = 0; i < 30; ++i)
+    for (int i = 0; i < ANIMATION_LENGTH; ++i)
     {
       string str = number.ToString().PadLeft(2, '0');
       string path = "StageOpenSprite/stage_" + str + "/stage_" + str + "_" + i.ToString().PadLeft(4, '0');
@@ -74,7 +74,7 @@ public class StageOpenDialog : MonoBehaviour
     yield return null;
     this.startVoice.Play();
     this.startVoiceRes.PlayDelayed(1.8f);
-    for (int i = 0; i < 30; ++i)
+    for (int i = 0; i < ANIMATION_LENGTH; ++i)
     {
       this.image.sprite = this.sprites[i];
       yield return new WaitForSeconds(0.0333333351f);

@@ -56,7 +56,7 @@ public class StageSelect : MonoBehaviour
 
   private IEnumerator PullStage()
   {
-    WWW www = new WWW("http://stages.example/maplist.json");
+    WWW www = new WWW(TEST_STAGE_DATA_BASE_URL + "maplist.json");
     yield return www;
     while (www.progress < 0.9f)
       yield return null;
